@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace PvZRHModfied
+{
+    public partial class App : Application
+    {
+    }
+}
