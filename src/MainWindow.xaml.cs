@@ -239,7 +239,7 @@ namespace PvZRHModfied
         private void TcpCommunication_StatusChanged(string status)
         {
             string[] result = status.Split('|');
-            if (result.Length == 0) return;
+            if (result.Length < 2) return;
             string type = result[0];
             string content = result[1];
             switch (type)
@@ -935,7 +935,7 @@ exit
                 var position = button.DataContext as LawnPosition;
                 if (position != null)
                 {
-                    SendMessage($"summon p {position.Column} {position.Row} {ItemTypes.GetIdByName(SummonPlantComboBox.Text, ItemTypes.plants).ToString()} {(SummonPlantNum.Text == "" ? "1" : SummonPlantNum.Text)} 0");
+                    SendMessage($"summon p {position.Column} {position.Row} {ItemTypes.GetIdByName(SummonPlantComboBox.Text, ItemTypes.plants).ToString()} {(SummonPlantNum.Text == "" ? "1" : SummonPlantNum.Text)} {(SummonIsBox.IsChecked == true ? 1 : 0)}");
                 }
             }
         }
