@@ -170,9 +170,11 @@ namespace PvZRHModfied
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                MessageBox.Show($"下载失败: {ex.Message}", "错误", MessageBoxButton.OK, MessageBoxImage.Error);
+                if (File.Exists(zipPath))
+                    File.Delete(zipPath);
+                throw;
             }
         }
         private void MainWindow_KeyDown(object sender, KeyEventArgs e)
@@ -307,7 +309,7 @@ namespace PvZRHModfied
                                 MessageBoxImage.Warning);
                             if (await DownloadAndUpdate(updateInfo.Url))
                             {
-                                RestartApplication();
+                                System.Windows.Application.Current.Shutdown();
                             }
                             System.Windows.Application.Current.Shutdown();
                             return;
@@ -332,7 +334,7 @@ namespace PvZRHModfied
                                 {
                                     if (await DownloadAndUpdate(updateInfo.Url))
                                     {
-                                        RestartApplication();
+                                        System.Windows.Application.Current.Shutdown();
                                     }
                                 }
                             }
@@ -410,9 +412,14 @@ timeout /t 2 /nobreak > nul
 
 taskkill /F /IM ""{Path.GetFileName(currentExePath)}"" > nul 2>&1
 
+set tries=0
 :retry
 xcopy ""{extractPath}\*.*"" ""{currentDir}"" /Y /E /I /Q
-if errorlevel 1 goto retry
+if not errorlevel 1 goto copied
+set /a tries+=1
+timeout /t 1 /nobreak > nul
+if %tries% lss 10 goto retry
+:copied
 
 echo 更新完成，正在启动程序...
 start """" ""{currentExePath}""
@@ -544,16 +551,18 @@ exit
             }
             catch (Exception ex)
             {
-                Console.WriteLine($"启动过程出错: {ex.Message}");
+                System.Windows.MessageBox.Show($"启动过程出错: {ex.Message}");
             }
         }
         private bool CheckBepinEx()
         {
-            return !File.Exists(Path.Combine(GetGamePath(), "winhttp.dll"));
+            string gamePath = GetGamePath();
+            return gamePath == null || !File.Exists(Path.Combine(gamePath, "winhttp.dll"));
         }
         private bool CheckMelon()
         {
-            return  File.Exists(Path.Combine(GetGamePath(), "version.dll"));
+            string gamePath = GetGamePath();
+            return gamePath != null && File.Exists(Path.Combine(gamePath, "version.dll"));
         }
         private void InitComboBox()
         {
@@ -620,8 +629,8 @@ exit
                         }
                     }
                 }
-                GenerateTravelEntries();
             }
+            GenerateTravelEntries();
         }
         private void InitializeTravelEntries()
         {
@@ -852,8 +861,6 @@ exit
         var targetPath = Path.Combine(Path.GetTempPath(), "PlantsVsZombiesRH_Player.log");
         try
         {
-            File.Copy(sourcePath, targetPath, true);
-            string logContent = File.ReadAllText(targetPath);
             var currentPath = Directory.GetCurrentDirectory();
             if (File.Exists(Path.Combine(currentPath, "PlantsVsZombiesRH.exe")))
             {
@@ -861,6 +868,8 @@ exit
             }
             else
             {
+                File.Copy(sourcePath, targetPath, true);
+                string logContent = File.ReadAllText(targetPath);
                 string pattern = @"Loading player data from (.*?PlantsVsZombiesRH_Data)";
                 Match match = Regex.Match(logContent, pattern);
 
