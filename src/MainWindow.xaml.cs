@@ -307,10 +307,7 @@ namespace PvZRHModfied
                                 "版本过低",
                                 MessageBoxButton.OK,
                                 MessageBoxImage.Warning);
-                            if (await DownloadAndUpdate(updateInfo.Url))
-                            {
-                                System.Windows.Application.Current.Shutdown();
-                            }
+                            await DownloadAndUpdate(updateInfo.Url);
                             System.Windows.Application.Current.Shutdown();
                             return;
                         }
