@@ -853,8 +853,8 @@ exit
     }
     private string GetGamePath()
     {
-        var Desktop = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-        var sourcePath = Path.Combine(Desktop, "AppData", "LocalLow", "LanPiaoPiao", "PlantsVsZombiesRH", "Player.log");
+        var userProfile = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        var sourcePath = Path.Combine(userProfile, "AppData", "LocalLow", "LanPiaoPiao", "PlantsVsZombiesRH", "Player.log");
         var targetPath = Path.Combine(Path.GetTempPath(), "PlantsVsZombiesRH_Player.log");
         try
         {
