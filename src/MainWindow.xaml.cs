@@ -91,7 +91,7 @@ namespace PvZRHModfied
         }
         private async void CheckAndDownloadBepinEx()
         {
-            if(CheckBepinEx() && !File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BepInEx.zip")))
+            if(IsBepInExMissing() && !File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BepInEx.zip")))
             {
                 if (MessageBox.Show(
                 "当前游戏版本未安装BepinEx，请确认是否下载并安装BepinEx？",
@@ -526,7 +526,7 @@ exit
                     System.Windows.MessageBox.Show("您当前使用了与mod不匹配的前置，无法启动游戏");
                     return;
                 }
-                if (CheckBepinEx())
+                if (IsBepInExMissing())
                 {
                     ZipFile.ExtractToDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory + @"BepInEx.zip"), GetGamePath());
                 }
@@ -551,7 +551,7 @@ exit
                 System.Windows.MessageBox.Show($"启动过程出错: {ex.Message}");
             }
         }
-        private bool CheckBepinEx()
+        private bool IsBepInExMissing()
         {
             string gamePath = GetGamePath();
             return gamePath == null || !File.Exists(Path.Combine(gamePath, "winhttp.dll"));
