@@ -528,7 +528,7 @@ exit
                 }
                 if (IsBepInExMissing())
                 {
-                    ZipFile.ExtractToDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory + @"BepInEx.zip"), GetGamePath());
+                    ZipFile.ExtractToDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BepInEx.zip"), GetGamePath());
                 }
                 var pluginDir = Path.Combine(GetGamePath(), "BepInEx", "plugins");
                 CopyFileToDirectory(AppDomain.CurrentDomain.BaseDirectory + @"Modified-Plus.dll", pluginDir);
@@ -1232,11 +1232,11 @@ exit
         }
         private void Button_Click_11(object sender, RoutedEventArgs e)
         {
-            SendMessage($"reversalplant");
+            SendMessage("reversalplant");
         }
         private void Button_Click_12(object sender, RoutedEventArgs e)
         {
-            SendMessage($"mindallzombie");
+            SendMessage("mindallzombie");
         }
         // 生成旅行条目界面
         private void GenerateTravelEntries()
@@ -1303,7 +1303,7 @@ exit
         }
         private void Button_Click_19(object sender, RoutedEventArgs e)
         {
-            SendMessage($"changeallplant -1 -1 -1");
+            SendMessage("changeallplant -1 -1 -1");
         }
         private void Button_Click_20(object sender, RoutedEventArgs e)
         {
