@@ -1265,7 +1265,7 @@ exit
                     StackPanel entryPanel = new StackPanel
                     {
                         Orientation = System.Windows.Controls.Orientation.Horizontal,
-                        Margin = new Thickness(8, 5, 8, 5) // Optional: Add margin for spacing
+                        Margin = new Thickness(8, 5, 8, 5)
                     };
                     System.Windows.Controls.CheckBox checkBox = new System.Windows.Controls.CheckBox
                     {
@@ -1275,8 +1275,8 @@ exit
                     };
                     System.Windows.Controls.TextBox textBox = new System.Windows.Controls.TextBox
                     {
-                        Width = 40, // Adjust the width as needed
-                        Margin = new Thickness(10, 0, 0, 0), // Optional: Add margin for spacing
+                        Width = 40,
+                        Margin = new Thickness(10, 0, 0, 0),
                         VerticalAlignment=VerticalAlignment.Center,
                         Tag=entry.Tag,
                         Style = (Style)FindResource("MaterialDesignFloatingHintTextBox")
